@@ -70,6 +70,8 @@ namespace Faller_4
 
 			graphics.IsFullScreen = true;
 			graphics.SupportedOrientations = DisplayOrientation.Portrait;
+			graphics.PreferredBackBufferWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
+			graphics.PreferredBackBufferHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
 		}
 
 		/// <summary>

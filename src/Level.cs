@@ -9,6 +9,7 @@ using Faller_4.Screens;
 using Faller_4.Players;
 using Faller_4.Scenarios;
 using Faller_4.Cards;
+using Faller_4.Missions;
 using Microsoft.Xna.Framework.Media;
 
 

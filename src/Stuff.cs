@@ -18,6 +18,7 @@ namespace Faller_4
         public static string VersionTextFound;
         public static bool IsNewVersion;
         public static bool allowPlaySongs = true; 
+        public const float MathPI2 = MathHelper.PiOver2;
 
         static long killed;
         /// <summary>

@@ -60,7 +60,7 @@ namespace Faller_4.Scenarios
             {
                 // Colours are reddish-brown: red 128 to 147, green 72, blue 36 to 47, assuming
                 // RandomInt is exclusive.
-                backgroundThings.Add(new RandomMovingParticle(ship[Stuff.RandomInt(ship.Length)], 0.8f + Stuff.Random(0.4f), new Color(128+Stuff.RandomInt(20),72,36+ Stuff.RandomInt(12))));
+                backgroundThings.Add(new BackgroundParticles.RandomMovingParticle(ship[Stuff.RandomInt(ship.Length)], 0.8f + Stuff.Random(0.4f), new Color(128+Stuff.RandomInt(20),72,36+ Stuff.RandomInt(12))));
             }
 
             lightColor = new Color(32, 255, 64);

@@ -135,7 +135,7 @@ namespace Faller_4.Screens
                 specialSlogan = true;
                 slogan = new Slogan(font, new string[] { "APRIL FOOLS", "SUCKAAAAAA" }, new Vector2(Game1.HalfWidth, backLogoPos.Y + halfLogo.Y - 25f));
                 var pos = new Vector2(40, 150);
-                particles.Add(new DancingMarcianito(pos, (float)Math.Atan2(Game1.ScreenHeight - pos.Y, Game1.HalfWidth - pos.X) - MathHelper.PiOver2, Stuff.Random(0.15f) + 0.55f));
+                particles.Add(new Particles.DancingMarcianito(pos, (float)Math.Atan2(Game1.ScreenHeight - pos.Y, Game1.HalfWidth - pos.X) - MathHelper.PiOver2, Stuff.Random(0.15f) + 0.55f));
             }
             else if (System.DateTime.Now.Month == 6 && System.DateTime.Now.Day == 22)
             {
