@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Faller_4;
+using Microsoft.Xna.Framework;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCaseOrderer("Faller4.Tests.ByName", "Faller4.Tests")]
+
+namespace Faller4.Tests
+{
+    /// <summary>
+    /// One game for the whole test run, started as Activity1.OnCreate starts it (the activity
+    /// becomes Game.Activity, then Game1 is created), stepped a frame at a time instead of Run.
+    /// Saved progress goes to a fresh per-user data folder.
+    /// </summary>
+    public sealed class GameFixture
+    {
+        public static readonly string DataHome = Path.Combine(Path.GetTempPath(), "faller4-tests-" + Guid.NewGuid().ToString("N"));
+
+        public Game1 Game { get; }
+
+        public GameFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
+            Microsoft.Xna.Framework.Game.Activity = new Faller4_Android.Activity1();
+            Game = new Game1();
+            Game.RunOneFrame();
+        }
+
+        public static string DataFolder => Path.Combine(DataHome, "Faller4", "files");
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Game.RunOneFrame();
+        }
+
+        /// <summary> Presses and releases the finger at a point given in the game's virtual units. </summary>
+        public void Tap(float x, float y)
+        {
+            Faller_4.TouchPanel.Press(new Vector2(x, y) * Game.transform.M11);
+            Frames(1);
+            Faller_4.TouchPanel.Release();
+            Frames(1);
+        }
+
+        /// <summary> Runs frames until the condition holds, failing after the given number. </summary>
+        public void FramesUntil(Func<bool> condition, int max = 600)
+        {
+            for (int i = 0; i < max && !condition(); i++) Game.RunOneFrame();
+            Assert.True(condition(), "the game did not get there in " + max + " frames");
+        }
+
+        /// <summary> Saves run on background threads, so this waits for the file to hold the text. </summary>
+        public static string WaitForSaved(string name, Func<string, bool> holds)
+        {
+            string file = Path.Combine(DataFolder, name), text = null;
+            for (int i = 0; i < 200; i++)
+            {
+                try { text = File.Exists(file) ? File.ReadAllText(file) : null; } catch (IOException) { }
+                if (text != null && holds(text)) return text;
+                Thread.Sleep(10);
+            }
+            Assert.Fail(name + " was not saved as expected; it holds: " + (text ?? "nothing"));
+            return null;
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture> { }
+
+    public class ByName : ITestCaseOrderer
+    {
+        public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.TestClass.Class.Name).ThenBy(t => t.TestMethod.Method.Name);
+        }
+    }
+}

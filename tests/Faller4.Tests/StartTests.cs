@@ -1,0 +1,46 @@
+using System.Diagnostics;
+using System.IO;
+using Faller_4.Screens;
+using Xunit;
+
+namespace Faller4.Tests
+{
+    [Collection("Game")]
+    public class StartTests
+    {
+        readonly GameFixture game;
+
+        public StartTests(GameFixture fixture) { game = fixture; }
+
+        [Fact]
+        public void GameLoadsAllContentAndOpensTheMainMenu()
+        {
+            Assert.IsType<MainMenuScreen>(game.Game.GetCurrentScreen());
+            Assert.Equal("v1.3.2", GameFixture.WaitForSaved("version", s => s.StartsWith("v")));
+        }
+
+        [Fact]
+        public void TheLauncherActivityStartsTheGame()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "faller4-start-" + System.Guid.NewGuid().ToString("N"));
+            var start = new ProcessStartInfo("dotnet", "Faller4.dll") { WorkingDirectory = System.AppContext.BaseDirectory };
+            start.Environment["XDG_DATA_HOME"] = home;
+            start.Environment["ALSOFT_DRIVERS"] = "null";
+            using Process process = Process.Start(start);
+            try
+            {
+                // The last file the start writes is the wall-speed setting, saved by SettingsMenu.Load
+                // after the font, the sounds and most of the textures have loaded.
+                string walls = Path.Combine(home, "Faller4", "files", "settings", "walls");
+                for (int i = 0; i < 300 && !File.Exists(walls) && !process.HasExited; i++) System.Threading.Thread.Sleep(100);
+                Assert.True(File.Exists(walls), "the started game saved no settings");
+                System.Threading.Thread.Sleep(1500);
+                Assert.False(process.HasExited, "the started game stopped");
+            }
+            finally
+            {
+                if (!process.HasExited) process.Kill(true);
+            }
+        }
+    }
+}
