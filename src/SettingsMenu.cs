@@ -311,14 +311,13 @@ namespace Faller_4
                 {
                     if (UseMediaPlayer)
                     {
-                        SoundEffect.MasterVolume = soundSlider.GetValue();
-
                         playing = false;
                         
                         elevator.Stop();
-
-                        Stuff.allowPlaySongs = musicSlider.GetValue() != 0;
                     }
+
+                    SoundEffect.MasterVolume = soundSlider.GetValue();
+                    Stuff.allowPlaySongs = musicSlider.GetValue() != 0;
 
                     musicChanged = true;
                 }

@@ -310,7 +310,7 @@ namespace Faller_4
                     songChanged = false;
                     fadingOut = true;
                     // The fade continues from the current volume, taken as a fraction of the
-                    // user's music setting. If MusicVolume is 0, this division gives a non-number.
+                    // user's music setting, which is not 0 here: music at 0 disallows songs.
                     songVolume = MediaPlayer.Volume / SettingsMenu.MusicVolume;
                 }
             }

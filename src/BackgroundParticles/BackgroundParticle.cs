@@ -122,7 +122,7 @@ namespace Faller_4.BackgroundParticles
 
         private bool xup, yup;
 
-        private float rotation, rotChange, gotoRotChange;
+        private float rotation, rotChange, gotoRotChange, scale;
         private bool rotChangeUp;
 
         private Color overColor;
@@ -134,11 +134,11 @@ namespace Faller_4.BackgroundParticles
             origin = new Vector2(texture.Width / 2, texture.Height / 2);
 
             position = center;
+            this.scale = scale;
 
-            // The target box spans minRand to minRand+24. X starts 12 left of the spawn point, so
-            // the box is centred on it, but Y starts 12 below, so targets fall 12 to 36 below the
-            // spawn point.
-            minRand = new Vector2(position.X - halfDelta, position.Y + halfDelta);
+            // The target box spans minRand to minRand+24, starting 12 left of and 12 above the
+            // spawn point, so the box is centred on it.
+            minRand = new Vector2(position.X - halfDelta, position.Y - halfDelta);
             overColor = color;
 
             rotation = Stuff.RandomRot();
@@ -160,10 +160,11 @@ namespace Faller_4.BackgroundParticles
             this.texture = texture;
 
             position = new Vector2(minX + Stuff.Random(deltaX), minY + Stuff.Random(deltaY));
+            this.scale = scale;
 
             origin = new Vector2(texture.Width / 2, texture.Height / 2);
 
-            minRand = new Vector2(position.X - halfDelta, position.Y + halfDelta);
+            minRand = new Vector2(position.X - halfDelta, position.Y - halfDelta);
             overColor = color;
 
             rotation = Stuff.RandomRot();
@@ -285,7 +286,7 @@ namespace Faller_4.BackgroundParticles
 
         public override void Draw(SpriteBatch batch)
         {
-            batch.Draw(texture, position, null, overColor, rotation, origin, 1, SpriteEffects.None, 0);
+            batch.Draw(texture, position, null, overColor, rotation, origin, scale, SpriteEffects.None, 0);
         }
 
 

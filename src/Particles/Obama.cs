@@ -126,8 +126,7 @@ namespace Faller_4.Particles
 
         public Vector2 GetCenter()
         {
-            // position is never set here, so this is halfSize offset from the zero vector.
-            return position + halfSize;
+            return startPosition + halfSize;
         }
     }
 }

@@ -17,6 +17,12 @@ namespace Faller_4.Particles
             this.rotChange = rotChange;
         }
 
+        public override void Update()
+        {
+            base.Update();
+            rotation += rotChange;
+        }
+
         public void AddRotChange(float val)
         {
             rotChange += val;

@@ -45,6 +45,7 @@ namespace Faller_4.Particles
             else
                 alphaGoingDown = Game1.Time > timeStart;
 
+            rotation += rotChange;
             position.X += dir.X;
             position.Y += dir.Y;
             dir.X *= dirMult;
