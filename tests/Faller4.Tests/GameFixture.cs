@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Reflection;
 using Faller_4;
+using Faller_4.Scenarios;
+using Faller_4.Screens;
 using Microsoft.Xna.Framework;
 using Xunit;
 using Xunit.Abstractions;
@@ -47,6 +50,80 @@ namespace Faller4.Tests
             Frames(1);
             Faller_4.TouchPanel.Release();
             Frames(1);
+        }
+
+        /// <summary> Drags the finger from one point to another, in the game's virtual units, and lifts it. </summary>
+        public void Drag(float fromX, float fromY, float toX, float toY)
+        {
+            Faller_4.TouchPanel.Press(new Vector2(fromX, fromY) * Game.transform.M11);
+            Frames(2);
+            Faller_4.TouchPanel.Press(new Vector2(toX, toY) * Game.transform.M11);
+            Frames(2);
+            Faller_4.TouchPanel.Release();
+            Frames(2);
+        }
+
+        /// <summary> Taps and releases the finger on alternate frames, which keeps a touch-steered player in place. </summary>
+        public void Hover(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                if (i % 2 == 0) Faller_4.TouchPanel.Press(new Vector2(108, 300) * Game.transform.M11);
+                else Faller_4.TouchPanel.Release();
+                Frames(1);
+            }
+            Faller_4.TouchPanel.Release();
+        }
+
+        /// <summary> Reads a field the game keeps to itself, to look at what a screen shows. </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null) return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        public void Settle() { FramesUntil(() => !Field<bool>(Game, "isTransition")); }
+
+        public void ToMainMenu()
+        {
+            Settle();
+            if (SettingsMenu.IsOpen) SettingsMenu.Close();
+            YesNoSign.IsOpen = false;
+            Game.InstantChangeScreen(Game.GetMainMenu());
+            Frames(1);
+        }
+
+        /// <summary> A select screen as built after a reset, scrolled to the top, reached from the main menu. </summary>
+        internal SelectScreen ToFreshSelectScreen()
+        {
+            ToMainMenu();
+            Game.RecreateScreens();
+            Game.ChangeToSelectScreen();
+            FramesUntil(() => Game.GetCurrentScreen() is SelectScreen);
+            Settle();
+            return (SelectScreen)Game.GetCurrentScreen();
+        }
+
+        /// <summary> Opens a planet's level, as tapping an unlocked planet does. </summary>
+        public Level StartLevel(Scenario scenario)
+        {
+            Settle();
+            YesNoSign.IsOpen = false;
+            Game.ChangeToLevelScreen(scenario);
+            FramesUntil(() => Game.GetCurrentScreen() is LevelScreen);
+            Settle();
+            return ((LevelScreen)Game.GetCurrentScreen()).GetLevel();
+        }
+
+        /// <summary> Taps to start the level and waits for the player's entry animation to end. </summary>
+        public void StartFalling(Level level)
+        {
+            Tap(108, 300);
+            FramesUntil(level.HasGameStarted);
         }
 
         /// <summary> Runs frames until the condition holds, failing after the given number. </summary>
