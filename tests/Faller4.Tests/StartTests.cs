@@ -1,5 +1,8 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Faller_4;
 using Faller_4.Screens;
 using Xunit;
 
@@ -17,6 +20,40 @@ namespace Faller4.Tests
         {
             Assert.IsType<MainMenuScreen>(game.Game.GetCurrentScreen());
             Assert.Equal("v1.3.2", GameFixture.WaitForSaved("version", s => s.StartsWith("v")));
+        }
+
+        [Fact]
+        public void ANewVersionShowsWhatsNewUntilItsCloseButtonIsTapped()
+        {
+            game.ToMainMenu();
+            File.WriteAllText(Path.Combine(GameFixture.DataFolder, "version"), "v1.0");
+            Stuff.Initialize(game.Game.Content);
+            var menu = new MainMenuScreen();
+            menu.Resize();
+            game.Game.InstantChangeScreen(menu);
+            Assert.True(GameFixture.Field<bool>(menu, "showingVersionMenu"));
+
+            game.Tap(108, 205);
+            Assert.False(GameFixture.Field<bool>(game.Game, "isTransition"));
+            game.Tap(108, Game1.HalfHeigth - 125 + 218);
+            Assert.False(GameFixture.Field<bool>(menu, "showingVersionMenu"));
+            GameFixture.WaitForSaved("version", s => s == "v1.3.2");
+        }
+
+        [Fact]
+        public void TheLoadErrorScreenShowsTheErrorWrappedToTheScreen()
+        {
+            game.Settle();
+            Screen before = game.Game.GetCurrentScreen();
+            var screen = new LoadErrorScreen(new Exception(new string('x', 200)));
+            game.Game.InstantChangeScreen(screen);
+            game.Frames(1);
+            string text = GameFixture.Field<string>(screen, "text");
+            Assert.Contains("ERROR LOADING", text);
+            Assert.Equal(200, text.Count(c => c == 'x'));
+            float charWidth = Game1.game.PressStartFont.MeasureString("0").X * 0.275f;
+            Assert.All(text.Split('\n'), line => Assert.True(line.Length * charWidth <= Game1.ScreenWidth - 20 + charWidth));
+            game.Game.InstantChangeScreen(before);
         }
 
         [Fact]
