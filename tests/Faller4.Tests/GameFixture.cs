@@ -133,6 +133,14 @@ namespace Faller4.Tests
             Assert.True(condition(), "the game did not get there in " + max + " frames");
         }
 
+        /// <summary> Makes the given mission the current one, as a saved mission is loaded. </summary>
+        public static void LoadMission(int type, string data)
+        {
+            File.WriteAllText(Path.Combine(DataFolder, "missions/type"), type.ToString());
+            File.WriteAllText(Path.Combine(DataFolder, "missions/data"), data);
+            Faller_4.Missions.Mission.LoadMission();
+        }
+
         /// <summary> Saves run on background threads, so this waits for the file to hold the text. </summary>
         public static string WaitForSaved(string name, Func<string, bool> holds)
         {

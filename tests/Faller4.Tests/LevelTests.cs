@@ -63,13 +63,6 @@ namespace Faller4.Tests
 
         static List<Particle> Particles(Level level, string array) { return Field<List<Particle>>(Field<ParticleArray>(level, array), "array"); }
 
-        static void LoadMission(int type, string data)
-        {
-            File.WriteAllText(Path.Combine(GameFixture.DataFolder, "missions/type"), type.ToString());
-            File.WriteAllText(Path.Combine(GameFixture.DataFolder, "missions/data"), data);
-            Mission.LoadMission();
-        }
-
         /// <summary> Taps until the level gives way to the select screen (taps count after the end text's wait). </summary>
         SelectScreen TapThroughTheEnd()
         {
@@ -136,7 +129,7 @@ namespace Faller4.Tests
         public void EnergyPickedUpFillsThePowerBarAndCountsForTheMission()
         {
             Level level = game.StartLevel(new EarthWithOneAhead(true));
-            LoadMission(PickupEnergyMission.number, "3:50");
+            GameFixture.LoadMission(PickupEnergyMission.number, "3:50");
             float emptyBar = Screen.GetPowerScreenPos().X;
             game.StartFalling(level);
             game.FramesUntil(() =>
@@ -154,7 +147,7 @@ namespace Faller4.Tests
         public void HittingAnObstacleLosesAndCountsTheCrash()
         {
             Level level = game.StartLevel(new EarthWithOneAhead(false));
-            LoadMission(CrashAgainstMission.number, "3:90:0");
+            GameFixture.LoadMission(CrashAgainstMission.number, "3:90:0");
             int destroyed = Stuff.PlanetsDestroyed;
             game.StartFalling(level);
             game.FramesUntil(() =>

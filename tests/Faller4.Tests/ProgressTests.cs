@@ -17,13 +17,6 @@ namespace Faller4.Tests
 
         static string Saved(string name) { return Path.Combine(GameFixture.DataFolder, name); }
 
-        static void LoadMission(int type, string data)
-        {
-            File.WriteAllText(Saved("missions/type"), type.ToString());
-            File.WriteAllText(Saved("missions/data"), data);
-            Mission.LoadMission();
-        }
-
         [Fact]
         public void ProgressIsWrittenToTheFilesFolderAndReadBackOnTheNextStart()
         {
@@ -32,7 +25,7 @@ namespace Faller4.Tests
             Stuff.HumansKilled = 45678;
             Stuff.PlanetsDestroyed = 6;
             Stuff.TimesPlayed = 9;
-            LoadMission(WinGamesMission.number, "2:60");
+            GameFixture.LoadMission(WinGamesMission.number, "2:60");
             Mission.OnWin(40000);
             Mission.SaveMission();
             Database.SaveData("unlocked/dunge", "1");
@@ -118,7 +111,7 @@ namespace Faller4.Tests
         [Fact]
         public void EachMissionCountsItsOwnEventAndIsDoneAtItsTarget()
         {
-            LoadMission(KillHumansMission.number, "100:50");
+            GameFixture.LoadMission(KillHumansMission.number, "100:50");
             Mission.OnGainEnergy(1000);
             Mission.OnWin(60);
             Assert.StartsWith("Mission: Kill 40 humans.", Mission.GetMissionText());
@@ -126,21 +119,21 @@ namespace Faller4.Tests
             Assert.True(Mission.IsDone);
             Assert.EndsWith("(Mission complete, tap button for reward)", Mission.GetMissionText());
 
-            LoadMission(PickupEnergyMission.number, "2:50");
+            GameFixture.LoadMission(PickupEnergyMission.number, "2:50");
             Mission.OnWin(100000);
             Mission.OnGainEnergy(1000);
             Assert.False(Mission.IsDone);
             Mission.OnGainEnergy(1000);
             Assert.True(Mission.IsDone);
 
-            LoadMission(WinGamesMission.number, "2:50");
+            GameFixture.LoadMission(WinGamesMission.number, "2:50");
             Mission.OnGainEnergy(1000);
             Mission.OnWin(1);
             Assert.False(Mission.IsDone);
             Mission.OnWin(1);
             Assert.True(Mission.IsDone);
 
-            LoadMission(CrashAgainstMission.number, "1:50:0");
+            GameFixture.LoadMission(CrashAgainstMission.number, "1:50:0");
             Mission.OnCollide(new Satellite(0, 0));
             Assert.False(Mission.IsDone);
             Mission.OnCollide(new Cow(0, 0));
@@ -150,7 +143,7 @@ namespace Faller4.Tests
         [Fact]
         public void ASavedMissionLoadsBackAsTheSameTypeWithItsProgress()
         {
-            LoadMission(CrashAgainstMission.number, "3:70:2");
+            GameFixture.LoadMission(CrashAgainstMission.number, "3:70:2");
             Mission.OnCollide(new Astronaut(0, 0));
             string text = Mission.GetMissionText();
             Assert.StartsWith("Mission: collide against 2 Astronauts.", text);
@@ -163,7 +156,7 @@ namespace Faller4.Tests
         [Fact]
         public void AnUnreadableSavedMissionStartsAFreshOne()
         {
-            LoadMission(KillHumansMission.number, "many:some");
+            GameFixture.LoadMission(KillHumansMission.number, "many:some");
             Assert.StartsWith("Mission: Kill ", Mission.GetMissionText());
             Assert.False(Mission.IsDone);
             Assert.DoesNotContain("Kill 0 ", Mission.GetMissionText());
@@ -177,7 +170,7 @@ namespace Faller4.Tests
         [Fact]
         public void FinishDoneMissionNeitherPaysNorMovesOnBeforeTheMissionIsDone()
         {
-            LoadMission(PickupEnergyMission.number, "1:40");
+            GameFixture.LoadMission(PickupEnergyMission.number, "1:40");
             int energy = Stuff.Energy, done = Mission.AmountDone;
             Assert.False(Mission.FinishDoneMission());
             Assert.Equal(energy, Stuff.Energy);
