@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 
 namespace Microsoft.Devices.Sensors
 {
-    public enum SensorState { NotSupported, Ready, Initializing, NoData, NoPermissions, Disabled }
+    public enum SensorState { Ready, Disabled }
 
     public struct AccelerometerReading
     {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Faller_4;
 using Faller_4.Cards;
 using Faller_4.Missions;
