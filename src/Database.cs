@@ -27,9 +27,9 @@ namespace Faller_4{
 			}
 		}
 		public static void SaveData(string name, string data){
-			// Each save runs on its own thread and is not awaited. Two saves to the same name can
-			// finish in either order, and a GetData right after may still see the old contents.
-			new Thread(new Bacterium(folder + name, data).PerformSave).Start();
+			// Each save is written before SaveData returns, so saves to one name keep their order
+			// and a GetData right after sees the new contents.
+			new Bacterium(folder + name, data).PerformSave();
 		}
 		public static string GetData(string name){
 			string file = folder + name;

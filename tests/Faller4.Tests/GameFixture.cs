@@ -141,7 +141,7 @@ namespace Faller4.Tests
             Faller_4.Missions.Mission.LoadMission();
         }
 
-        /// <summary> Saves run on background threads, so this waits for the file to hold the text. </summary>
+        /// <summary> Reads a saved file, retrying for a moment until it holds the text. </summary>
         public static string WaitForSaved(string name, Func<string, bool> holds)
         {
             string file = Path.Combine(DataFolder, name), text = null;

@@ -21,6 +21,13 @@ namespace Faller4.Tests
         public void ProgressIsWrittenToTheFilesFolderAndReadBackOnTheNextStart()
         {
             game.ToMainMenu();
+            // A counter saved twice in a row holds the second value on file at once.
+            for (int i = 1; i <= 5; i++)
+            {
+                Stuff.Energy = i;
+                Stuff.Energy = i * 10;
+                Assert.Equal((i * 10).ToString(), File.ReadAllText(Saved("energy")));
+            }
             Stuff.Energy = 321;
             Stuff.HumansKilled = 45678;
             Stuff.PlanetsDestroyed = 6;
