@@ -176,19 +176,18 @@ namespace Faller_4{
 						}
 					}
 				}
-				// This flag is cleared once the camera reaches gotoY, which stops the scroll.
+				// The scroll stops at gotoY. The flag stays set, because SetDead reads it to tell an
+				// obstacle loss from a win.
 				if (GotoYAtGotoY){
 					if (camY < gotoY){
 						camY += 3;
 						if (camY > gotoY){
 							camY = gotoY;
-							GotoYAtGotoY = false;
 						}
 					}else if (camY > gotoY){
 						camY -= 3;
 						if (camY < gotoY){
 							camY = gotoY;
-							GotoYAtGotoY = false;
 						}
 					}
 				}

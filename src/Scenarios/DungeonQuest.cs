@@ -86,7 +86,7 @@ namespace Faller_4.Scenarios
             // Explosions are spread from the top of the camera down to the player's explosion Y.
             for (int i = Stuff.RandomInt(5) + 5; i != 0; i--) level.AddParticle(new ExplosionThree(new Vector2(Stuff.Random(Level.Width), level.GetCamY() + Stuff.Random(player.GetExplosionPos().Y)), Stuff.Random(0.7f) - 0.35f, Stuff.Random(0.5f) + 0.6f));
 
-            // This is a looping fire sound. OnQuit stops it, and it plays until then.
+            // This is a looping fire sound. OnQuit stops and releases it, and it plays until then.
             fireSfx = fireSoundEffect.CreateInstance();
             fireSfx.IsLooped = true;
             fireSfx.Play();
@@ -96,6 +96,7 @@ namespace Faller_4.Scenarios
         {
             // The check is needed because fireSfx exists only after a winning collision.
             if (fireSfx != null) fireSfx.Stop();
+            if (fireSfx != null) fireSfx.Dispose();
         }
 
         public override void DrawBackground(SpriteBatch batch)

@@ -97,6 +97,7 @@ namespace Faller_4.Scenarios
             if(fireSfx != null)
             {
                 fireSfx.Stop();
+                fireSfx.Dispose();
             }
         }
         public override void OnPause()
@@ -170,12 +171,12 @@ namespace Faller_4.Scenarios
             fireSfx.Play();
 
             // A one-in-three chance on impact replaces the music with the marcianito sound at full
-            // volume, plus a dancing figure.
+            // volume, plus a dancing figure. With songs turned off only the figure shows.
             if (Stuff.RandomInt(3) == 0)
             {
                 Stuff.StopSong();
                 marcianitoSfx.Volume = 1;
-                marcianitoSfx.Play();
+                if (Stuff.allowPlaySongs) marcianitoSfx.Play();
 
                 Vector2 personPos = new Vector2(Level.HalfWidth + Stuff.Random(Game1.HalfWidth) - Game1.HalfWidth * 0.5f,
                      level.GetCamY()+100+ Stuff.Random(Game1.HalfHeigth));

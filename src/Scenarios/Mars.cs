@@ -87,6 +87,7 @@ namespace Faller_4.Scenarios
             if (fireSfx != null)
             {
                 fireSfx.Stop();
+                fireSfx.Dispose();
             }
         }
         public override void OnPause()

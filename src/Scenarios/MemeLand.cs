@@ -189,6 +189,7 @@ namespace Faller_4.Scenarios
             if (fireSfx != null)
             {
                 fireSfx.Stop();
+                fireSfx.Dispose();
             }
         }
         public override void Update()

@@ -127,13 +127,15 @@ namespace Faller_4.Scenarios
             fireSfx.Play();
         }
         /// <summary>
-        /// Only the fire sound needs stopping here; it is null unless a win has happened.
+        /// Only the fire sound needs stopping and releasing here; it is null unless a win has
+        /// happened.
         /// </summary>
         public override void OnQuit()
         {
             if (fireSfx != null)
             {
                 fireSfx.Stop();
+                fireSfx.Dispose();
             }
         }
     }

@@ -273,7 +273,7 @@ namespace Faller_4.Screens
                     else if (powerBarSize.X > minPowerBar)
                     {
                         powerbarColor = lightColor;
-                        minLineColor = lightColor;
+                        minLineColor = darkColor;
                     }
                     else
                     {
@@ -286,10 +286,9 @@ namespace Faller_4.Screens
                 else if (powerTransition)
                 {
                     // The gap to the target shrinks by 2.75% per update, an ease-out; it ends once
-                    // the gap is above -0.25, so only a gap that grew the bar (negative) eases out
-                    // over many frames, while a positive gap ends on the first update.
+                    // the gap is within 0.25 of the target, whether the bar grows or shrinks.
                     powerTransDelta *= 0.9725f;
-                    if (powerTransDelta > -0.25f)
+                    if (Math.Abs(powerTransDelta) < 0.25f)
                     {
                         powerTransition = false;
                         powerTransDelta = 0;

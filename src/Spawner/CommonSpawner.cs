@@ -32,18 +32,19 @@ namespace Faller_4.Spawner
             {
                 if (camY > nextSpawn)
                 {
+                    // The obstacle is placed 30 up to HalfWidth-20 units to a random side of
+                    // the center.
+                    spawnX = (Stuff.Random(deltaX) + 30) * (Stuff.RandomInt(2) * 2 - 1) + startX;
                     // If the vertical gap to the last obstacle is less than 1.5 times their
                     // horizontal offset, spawning is put off by a random amount. This still counts
                     // as an attempt, so a later frame can retry.
-                    if (spawnY - oldSpawnY < Math.Abs(OldSpawnX - spawnX) * 1.5f)
+                    if (camY + Spawner.ScreenHeight - spawnY < Math.Abs(OldSpawnX - spawnX) * 1.5f)
                     {
                         nextSpawn += Stuff.Random(obsdelta);
+                        spawnX = OldSpawnX;
                     }
                     else
                     {
-                        // The obstacle is placed 30 up to HalfWidth-20 units to a random side of
-                        // the center.
-                        spawnX = (Stuff.Random(deltaX) + 30) * (Stuff.RandomInt(2) * 2 - 1) + startX;
                         oldSpawnY = spawnY;
                         spawnY = camY + Spawner.ScreenHeight;
                         obstacles.Add(Next(camY));

@@ -11,6 +11,7 @@ using Faller_4.Scenarios;
 using Faller_4.Screens;
 using Microsoft.Devices.Sensors;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Xunit;
 
 namespace Faller4.Tests
@@ -28,7 +29,11 @@ namespace Faller4.Tests
     /// <summary> Earth whose spawner puts one thing a little under the player once the fall starts. </summary>
     internal class EarthWithOneAhead : Earth
     {
-        public EarthWithOneAhead(bool energy) { spawner = new OneAhead(energy); }
+        public EarthWithOneAhead(bool energy, int shaftHeight = 0)
+        {
+            spawner = new OneAhead(energy);
+            if (shaftHeight > 0) height = shaftHeight;
+        }
 
         class OneAhead : Faller_4.Spawner.Spawner
         {
@@ -159,6 +164,52 @@ namespace Faller4.Tests
             TapThroughTheEnd();
             Assert.False(LevelScreen.WonLastOne());
             Assert.Equal(destroyed, Stuff.PlanetsDestroyed);
+
+            // In a short shaft the camera is held at the bottom, so it pans back a distance that is
+            // no whole number of steps; the end is still a loss. The power line stays dark while a
+            // bar above it drains.
+            level = game.StartLevel(new EarthWithOneAhead(false, 420));
+            level.GetPlayer().AddEnergy(8000);
+            game.Frames(100);
+            game.StartFalling(level);
+            game.FramesUntil(() =>
+            {
+                game.Hover(2);
+                return level.HasCollidedObstacle();
+            });
+            game.Frames(2);
+            Assert.True(Screen.HasEnoughEnergy());
+            Assert.Equal(Field<Color>(Screen, "darkColor"), Field<Color>(Screen, "minLineColor"));
+            TapThroughTheEnd();
+            Assert.False(LevelScreen.WonLastOne());
+        }
+
+        /// <summary> Earth's spawner, noting where each obstacle is put. </summary>
+        class NotingSpawner : Faller_4.Spawner.EarthSpawner
+        {
+            public readonly List<Vector2> Spawned = new List<Vector2>();
+
+            public override Obstacle Next(float camY)
+            {
+                Spawned.Add(new Vector2(spawnX, spawnY));
+                return base.Next(camY);
+            }
+        }
+
+        [Fact]
+        public void EachObstacleIsSpawnedBelowTheLastByAtLeastOneAndAHalfTimesTheirSideOffset()
+        {
+            Level level = game.StartLevel(new Earth());
+            var spawner = new NotingSpawner();
+            spawner.Initialize(Field<ObstacleArray>(level, "obstacles"), Field<EnergyArray>(level, "energyArray"), 60000);
+            for (float camY = 0; camY < 50000; camY += 3) spawner.Update(camY);
+
+            Assert.True(spawner.Spawned.Count > 100);
+            for (int i = 1; i < spawner.Spawned.Count; i++)
+            {
+                Vector2 last = spawner.Spawned[i - 1], next = spawner.Spawned[i];
+                Assert.True(next.Y - last.Y >= Math.Abs(next.X - last.X) * 1.5f, "obstacle " + i + " is too close to the one before");
+            }
         }
 
         [Fact]
@@ -184,6 +235,15 @@ namespace Faller4.Tests
             Assert.Contains(Particles(level, "overParticles"), p => p is HumansKilledCounterParticle);
             Assert.Same(Field<Scenario>(level, "scenario").PlanetDestroyed, Field<object>(level, "planetTexture"));
             GameFixture.WaitForSaved("destroyed", s => s == (destroyed + 1).ToString());
+
+            // With songs turned off, the impact's one-in-three marcianito song stays silent too.
+            bool songs = Stuff.allowPlaySongs;
+            Stuff.allowPlaySongs = false;
+            var earth = Field<Scenario>(level, "scenario");
+            for (int i = 0; i < 60 && !Particles(level, "overParticles").Exists(p => p is DancingMarcianito); i++) earth.OnCollideWin();
+            Assert.Contains(Particles(level, "overParticles"), p => p is DancingMarcianito);
+            Assert.NotEqual(SoundState.Playing, Field<SoundEffectInstance>(earth, "marcianitoSfx").State);
+            Stuff.allowPlaySongs = songs;
 
             Assert.Same(select, TapThroughTheEnd());
             Assert.True(LevelScreen.WonLastOne());
