@@ -39,14 +39,14 @@ namespace Faller_4.Screens
             float linesize = Game1.ScreenWidth - position.X - position.X; 
             for (int i = 0; i < s.Length; i++)
             {
-                // A line break is forced on a newline or once the pending text is wider than the
-                // line; the newline itself is then kept at the start of the next piece.
-                if (s[i] == '\n' || t.Length * charSize.X > linesize)
+                // A line break is forced on a newline or once the next character would make the
+                // pending text wider than the line; the newline itself is not kept.
+                if (s[i] == '\n' || (t.Length + 1) * charSize.X > linesize)
                 {
-                    text += "\n" + t;
+                    text += t + "\n";
                     t = "";
                 }
-                t += s[i].ToString();
+                if (s[i] != '\n') t += s[i].ToString();
             }
         }
 
