@@ -103,6 +103,7 @@ namespace Faller_4.Cards
                     {
                         open = false;
                         animCos = 0;
+                        animating = false;
                     }
                 }
                 else

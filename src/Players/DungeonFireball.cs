@@ -120,7 +120,7 @@ namespace Faller_4.Players {
 			// Unlike Asteroid, the shrink factor is multiplied by initialScale, because this
 			// sprite is drawn with scale directly rather than scale times drawScale.
 			scale = (diePoint - position.Y) / shrinkStartHeight * initialScale;
-			size = initialSize * scale;
+			size = initialSize * (scale / initialScale);
 			halfSize = size * 0.5f;
 		}
 

@@ -97,7 +97,10 @@ namespace Faller_4.Powerups {
 				// detects that wrap and ends the fade after about 128 frames.
 				byte old = overColor.A;
 				overColor.A -= 2;
-				if (old < overColor.A) GetRekkt();
+				if (old < overColor.A) {
+					overColor.A = 0;
+					GetRekkt();
+				}
 				auraColor.A = overColor.A;
 
 				// Velocity starts at 1.4 to 2.4 and drops by 0.08 each frame, so the pickup rises

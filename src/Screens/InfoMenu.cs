@@ -255,6 +255,7 @@ namespace Faller_4.Screens
             arrowLeftPos.Y = CheckForOpen.Y;    
             arrowLinePos.Y = arrowLeftPos.Y;
             arrowEndPos.Y = arrowLinePos.Y - 10;
+            arrowTextPos.Y = arrowLinePos.Y + arrowLine.Height * 0.5f;
 
             menuBorderUpPos.Y = menuUpPos.Y;
             menuBorderDownPos.Y = menuDownPos.Y;
