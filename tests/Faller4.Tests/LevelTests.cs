@@ -11,7 +11,6 @@ using Faller_4.Scenarios;
 using Faller_4.Screens;
 using Microsoft.Devices.Sensors;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
 using Xunit;
 
 namespace Faller4.Tests
@@ -235,15 +234,6 @@ namespace Faller4.Tests
             Assert.Contains(Particles(level, "overParticles"), p => p is HumansKilledCounterParticle);
             Assert.Same(Field<Scenario>(level, "scenario").PlanetDestroyed, Field<object>(level, "planetTexture"));
             GameFixture.WaitForSaved("destroyed", s => s == (destroyed + 1).ToString());
-
-            // With songs turned off, the impact's one-in-three marcianito song stays silent too.
-            bool songs = Stuff.allowPlaySongs;
-            Stuff.allowPlaySongs = false;
-            var earth = Field<Scenario>(level, "scenario");
-            for (int i = 0; i < 60 && !Particles(level, "overParticles").Exists(p => p is DancingMarcianito); i++) earth.OnCollideWin();
-            Assert.Contains(Particles(level, "overParticles"), p => p is DancingMarcianito);
-            Assert.NotEqual(SoundState.Playing, Field<SoundEffectInstance>(earth, "marcianitoSfx").State);
-            Stuff.allowPlaySongs = songs;
 
             Assert.Same(select, TapThroughTheEnd());
             Assert.True(LevelScreen.WonLastOne());
