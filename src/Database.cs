@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using Android.Content;
 using Android.App;
 using Android.OS;

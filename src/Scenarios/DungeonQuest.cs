@@ -95,8 +95,11 @@ namespace Faller_4.Scenarios
         public override void OnQuit()
         {
             // The check is needed because fireSfx exists only after a winning collision.
-            if (fireSfx != null) fireSfx.Stop();
-            if (fireSfx != null) fireSfx.Dispose();
+            if (fireSfx != null)
+            {
+                fireSfx.Stop();
+                fireSfx.Dispose();
+            }
         }
 
         public override void DrawBackground(SpriteBatch batch)

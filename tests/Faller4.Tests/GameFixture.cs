@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Reflection;
 using Faller_4;
 using Faller_4.Scenarios;
@@ -141,18 +140,13 @@ namespace Faller4.Tests
             Faller_4.Missions.Mission.LoadMission();
         }
 
-        /// <summary> Reads a saved file, retrying for a moment until it holds the text. </summary>
-        public static string WaitForSaved(string name, Func<string, bool> holds)
+        /// <summary> Reads a saved file and checks that it holds the text. </summary>
+        public static string ReadSaved(string name, Func<string, bool> holds)
         {
-            string file = Path.Combine(DataFolder, name), text = null;
-            for (int i = 0; i < 200; i++)
-            {
-                try { text = File.Exists(file) ? File.ReadAllText(file) : null; } catch (IOException) { }
-                if (text != null && holds(text)) return text;
-                Thread.Sleep(10);
-            }
-            Assert.Fail(name + " was not saved as expected; it holds: " + (text ?? "nothing"));
-            return null;
+            string file = Path.Combine(DataFolder, name);
+            string text = File.Exists(file) ? File.ReadAllText(file) : null;
+            Assert.True(text != null && holds(text), name + " was not saved as expected; it holds: " + (text ?? "nothing"));
+            return text;
         }
     }
 

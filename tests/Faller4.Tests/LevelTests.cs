@@ -233,7 +233,7 @@ namespace Faller4.Tests
             Assert.InRange(Stuff.Energy - energy, 13, 19);
             Assert.Contains(Particles(level, "overParticles"), p => p is HumansKilledCounterParticle);
             Assert.Same(Field<Scenario>(level, "scenario").PlanetDestroyed, Field<object>(level, "planetTexture"));
-            GameFixture.WaitForSaved("destroyed", s => s == (destroyed + 1).ToString());
+            GameFixture.ReadSaved("destroyed", s => s == (destroyed + 1).ToString());
 
             Assert.Same(select, TapThroughTheEnd());
             Assert.True(LevelScreen.WonLastOne());

@@ -43,9 +43,9 @@ namespace Faller4.Tests
 
             game.Tap(108, 279);
             Assert.False(SettingsMenu.IsOpen);
-            GameFixture.WaitForSaved("settings/sound", s => s == 0.5f.ToString());
-            GameFixture.WaitForSaved("settings/music", s => s == 0.25f.ToString());
-            GameFixture.WaitForSaved("settings/walls", s => s == 1f.ToString());
+            GameFixture.ReadSaved("settings/sound", s => s == 0.5f.ToString());
+            GameFixture.ReadSaved("settings/music", s => s == 0.25f.ToString());
+            GameFixture.ReadSaved("settings/walls", s => s == 1f.ToString());
 
             SettingsMenu.Load(game.Game.Content);
             SettingsMenu.Resize();
@@ -64,11 +64,11 @@ namespace Faller4.Tests
             Assert.True(Stuff.allowPlaySongs);
             game.Tap(108, 279);
 
-            GameFixture.WaitForSaved("settings/walls", s => true);
+            GameFixture.ReadSaved("settings/walls", s => true);
             File.Delete(Saved("settings/walls"));
             SettingsMenu.Load(game.Game.Content);
             SettingsMenu.Resize();
-            GameFixture.WaitForSaved("settings/walls", s => s == 0.7f.ToString());
+            GameFixture.ReadSaved("settings/walls", s => s == 0.7f.ToString());
         }
 
         [Fact]
@@ -101,7 +101,7 @@ namespace Faller4.Tests
             Assert.True(File.Exists(Saved("settings/sound")));
             Assert.NotSame(selectBefore, Field<object>(game.Game, "selectScreen"));
             Assert.IsType<MainMenuScreen>(game.Game.GetCurrentScreen());
-            GameFixture.WaitForSaved("energy", s => s == "0");
+            GameFixture.ReadSaved("energy", s => s == "0");
         }
 
         [Fact]
@@ -151,7 +151,7 @@ namespace Faller4.Tests
             game.Tap(110, 275);
             game.Tap(yesX, signY);
             Assert.Equal(50, Stuff.Energy);
-            GameFixture.WaitForSaved("unlocked/mars", s => s == "1");
+            GameFixture.ReadSaved("unlocked/mars", s => s == "1");
             Assert.Contains(particles, p => p is UnlockExplosionParticle);
             game.FramesUntil(() => !Field<bool>(select, "unlockingNew"), 1500);
             Assert.True(select.IsPlanetEnabled(1));
@@ -213,8 +213,8 @@ namespace Faller4.Tests
             Assert.Equal(done + 1, Mission.AmountDone);
             Assert.False(Mission.IsDone);
             Assert.Equal("Completed: " + (done + 1), Field<string>(missions, "doneText"));
-            GameFixture.WaitForSaved("missions/amount", s => s == (done + 1).ToString());
-            GameFixture.WaitForSaved("missions/type", s => s != "1");
+            GameFixture.ReadSaved("missions/amount", s => s == (done + 1).ToString());
+            GameFixture.ReadSaved("missions/type", s => s != "1");
         }
     }
 }

@@ -36,14 +36,14 @@ namespace Faller4.Tests
             Mission.OnWin(40000);
             Mission.SaveMission();
             Database.SaveData("unlocked/dunge", "1");
-            GameFixture.WaitForSaved("energy", s => s == "321");
-            GameFixture.WaitForSaved("killed", s => s == "45678");
-            GameFixture.WaitForSaved("destroyed", s => s == "6");
-            GameFixture.WaitForSaved("played", s => s == "9");
-            GameFixture.WaitForSaved("missions/data", s => s == "1:60");
-            GameFixture.WaitForSaved("unlocked/dunge", s => s == "1");
-            string music = GameFixture.WaitForSaved("settings/music", s => true);
-            GameFixture.WaitForSaved("version", s => s == "v1.3.2");
+            GameFixture.ReadSaved("energy", s => s == "321");
+            GameFixture.ReadSaved("killed", s => s == "45678");
+            GameFixture.ReadSaved("destroyed", s => s == "6");
+            GameFixture.ReadSaved("played", s => s == "9");
+            GameFixture.ReadSaved("missions/data", s => s == "1:60");
+            GameFixture.ReadSaved("unlocked/dunge", s => s == "1");
+            string music = GameFixture.ReadSaved("settings/music", s => true);
+            GameFixture.ReadSaved("version", s => s == "v1.3.2");
 
             // The next start begins with nothing in memory.
             foreach (string counter in new[] { "killed", "energy", "timesPlayed", "destroyed" })
@@ -83,8 +83,8 @@ namespace Faller4.Tests
             game.ToMainMenu();
             Stuff.TimesPlayed = 3;
             Stuff.HumansKilled = 77;
-            GameFixture.WaitForSaved("killed", s => s == "77");
-            GameFixture.WaitForSaved("played", s => s == "3");
+            GameFixture.ReadSaved("killed", s => s == "77");
+            GameFixture.ReadSaved("played", s => s == "3");
             File.WriteAllText(Saved("energy"), "lots");
             File.Delete(Saved("played"));
 
@@ -111,8 +111,8 @@ namespace Faller4.Tests
             Assert.Equal("DATABASE_ERROR: missions/amount", Database.GetData("missions/amount"));
             Assert.True(Directory.Exists(Saved("unlocked")));
             Assert.True(File.Exists(Saved("settings/sound")));
-            GameFixture.WaitForSaved("version", s => s == "v1.3.2");
-            GameFixture.WaitForSaved("energy", s => s == "0");
+            GameFixture.ReadSaved("version", s => s == "v1.3.2");
+            GameFixture.ReadSaved("energy", s => s == "0");
         }
 
         [Fact]
@@ -155,7 +155,7 @@ namespace Faller4.Tests
             string text = Mission.GetMissionText();
             Assert.StartsWith("Mission: collide against 2 Astronauts.", text);
             Mission.SaveMission();
-            GameFixture.WaitForSaved("missions/data", s => s == "2:70:2");
+            GameFixture.ReadSaved("missions/data", s => s == "2:70:2");
             Mission.LoadMission();
             Assert.Equal(text, Mission.GetMissionText());
         }
@@ -171,7 +171,7 @@ namespace Faller4.Tests
             File.WriteAllText(Saved("missions/type"), "kill");
             Mission.LoadMission();
             Assert.StartsWith("Mission: ", Mission.GetMissionText());
-            GameFixture.WaitForSaved("missions/type", s => int.TryParse(s, out _));
+            GameFixture.ReadSaved("missions/type", s => int.TryParse(s, out _));
         }
 
         [Fact]

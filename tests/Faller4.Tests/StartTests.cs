@@ -19,7 +19,7 @@ namespace Faller4.Tests
         public void GameLoadsAllContentAndOpensTheMainMenu()
         {
             Assert.IsType<MainMenuScreen>(game.Game.GetCurrentScreen());
-            Assert.Equal("v1.3.2", GameFixture.WaitForSaved("version", s => s.StartsWith("v")));
+            Assert.Equal("v1.3.2", GameFixture.ReadSaved("version", s => s.StartsWith("v")));
         }
 
         [Fact]
@@ -37,7 +37,7 @@ namespace Faller4.Tests
             Assert.False(GameFixture.Field<bool>(game.Game, "isTransition"));
             game.Tap(108, Game1.HalfHeigth - 125 + 218);
             Assert.False(GameFixture.Field<bool>(menu, "showingVersionMenu"));
-            GameFixture.WaitForSaved("version", s => s == "v1.3.2");
+            GameFixture.ReadSaved("version", s => s == "v1.3.2");
         }
 
         [Fact]
