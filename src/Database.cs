@@ -28,7 +28,7 @@ namespace Faller_4{
 		public static void SaveData(string name, string data){
 			// Each save is written before SaveData returns, so saves to one name keep their order
 			// and a GetData right after sees the new contents.
-			new Bacterium(folder + name, data).PerformSave();
+			new DataSaver(folder + name, data).PerformSave();
 		}
 		public static string GetData(string name){
 			string file = folder + name;
@@ -69,10 +69,10 @@ namespace Faller_4{
 			for(int i = 0; i < dir.Length; i++) DeleteDirectory(dir[i]);
 		}
 	}
-	internal class Bacterium{
+	internal class DataSaver{
 		private string file, data;
 
-		public Bacterium(string file, string data){
+		public DataSaver(string file, string data){
 			this.file = file;
 			this.data = data;
 		}

@@ -57,7 +57,7 @@ namespace Faller_4{
 		
 		bool dead, hasCollided;
 		bool hasStarted, isAnimating;
-		private bool GotoCenterX = true, GotoYAtGotoY; // This is for collisions, useful for spikes and tapcollide
+		private bool GotoCenterX = true, ScrollToGotoY; // This is for collisions, useful for spikes and tapcollide
 		bool isShrinking;
 		float gotoY; // This is for collisions
 		
@@ -178,7 +178,7 @@ namespace Faller_4{
 				}
 				// The scroll stops at gotoY. The flag stays set, because SetDead reads it to tell an
 				// obstacle loss from a win.
-				if (GotoYAtGotoY){
+				if (ScrollToGotoY){
 					if (camY < gotoY){
 						camY += 3;
 						if (camY > gotoY){
@@ -229,7 +229,7 @@ namespace Faller_4{
 					if (isShrinking){
 						overParticles.Add(new SmokeParticle(player.GetExplosionPos(), 0.4f, 0f));
 						hasCollided = true;
-						GotoYAtGotoY = false;
+						ScrollToGotoY = false;
 						GotoCenterX = true;
 						screen.DisablePause();
 						dieTime = Game1.Time + 3500;
@@ -325,7 +325,7 @@ namespace Faller_4{
 			hasCollided = true;
 			dead = true;
 			hasStarted = true;
-			if (GotoYAtGotoY) screen.OnLoseLevel();
+			if (ScrollToGotoY) screen.OnLoseLevel();
 			else screen.OnWinLevel();
 		}
 		public void OnClose(){
@@ -346,7 +346,7 @@ namespace Faller_4{
 		}
 		public void KillPlayer(){
 			hasCollided = true;
-			GotoYAtGotoY = true;
+			ScrollToGotoY = true;
 			GotoCenterX = false;
 			// After hitting an obstacle the camera backs up 225 units above the player.
 			gotoY = player.GetCamY() - 225;
@@ -367,7 +367,7 @@ namespace Faller_4{
 			screen.DisablePause();
 			dieTime = Game1.Time + 3500;
 			Stuff.PlanetsDestroyed++;
-			GotoYAtGotoY = false;
+			ScrollToGotoY = false;
 			GotoCenterX = true;
 			scenario.OnCollideWin();
 			particles.Add(new ExplosionOne(player.GetExplosionPos(), 0f, 2f));
@@ -393,7 +393,7 @@ namespace Faller_4{
 		public float GetCamX(){ return camX; }
 		public float GetCamY(){ return camY; }
 		public float GetLowerCamY(){ return lowCamY; }
-		public bool HasCollidedObstacle(){ return GotoYAtGotoY; }
+		public bool HasCollidedObstacle(){ return ScrollToGotoY; }
 		public bool HasGameStarted(){ return hasStarted; }
 		public Player GetPlayer(){ return player; }
 		

@@ -51,10 +51,10 @@ namespace Faller_4.Cards
         {
             scale = 2.5f;
         
-            float theOrigin = phone.Height * scale;
-            float theOrigin2 = origin.Y * scale;
+            float scaledHeight = phone.Height * scale;
+            float scaledOriginY = origin.Y * scale;
 
-            phonePos = new Vector2(theOrigin - theOrigin2 + theOrigin, theOrigin2 + phone.Height * 1.25f + 7.5f);
+            phonePos = new Vector2(scaledHeight - scaledOriginY + scaledHeight, scaledOriginY + phone.Height * 1.25f + 7.5f);
             resetTextPos = new Vector2(153, 98.5f);
 
             smoothAcc = new float[12];

@@ -131,23 +131,23 @@ namespace Faller_4.Players {
 				// replaced by two halves of its texture flying apart.
 				marci.GetRekkt();
 				level.EndPlayerAnimation();
-				float cRorChange = marci.GetRotChange() * 0.5f;
+				float cRotChange = marci.GetRotChange() * 0.5f;
 				float cRotation = marci.GetRotation();
 				float cScale = marci.GetScale();
 				Texture2D cTexture = marci.GetCurrent();
 
-				Rectangle RectY = marciRect1;
-				Rectangle RectB = marciRect2;
+				Rectangle topRect = marciRect1;
+				Rectangle bottomRect = marciRect2;
 
 				// Clamps the source rectangles to the current frame, since animation frames may be
 				// smaller than the first frame used to size marciRect1 and marciRect2.
-				if (RectY.Width > cTexture.Width) RectY.Width = cTexture.Width;
-				RectB.Width = RectY.Width;
+				if (topRect.Width > cTexture.Width) topRect.Width = cTexture.Width;
+				bottomRect.Width = topRect.Width;
 
-				int diff = cTexture.Height - RectB.Y;
-				if (RectB.Height > diff) RectB.Height = diff;
-				level.AddParticle(new StraigthMovingParticle(cTexture, marciPos, new Vector2(-2.5f, 3f), marciHalf, cRotation, cScale, cRorChange, RectY));
-				level.AddParticle(new StraigthMovingParticle(cTexture, marciPos, new Vector2(2.5f, 3f), marciHalf, cRotation, cScale, cRorChange, RectB));
+				int diff = cTexture.Height - bottomRect.Y;
+				if (bottomRect.Height > diff) bottomRect.Height = diff;
+				level.AddParticle(new StraigthMovingParticle(cTexture, marciPos, new Vector2(-2.5f, 3f), marciHalf, cRotation, cScale, cRotChange, topRect));
+				level.AddParticle(new StraigthMovingParticle(cTexture, marciPos, new Vector2(2.5f, 3f), marciHalf, cRotation, cScale, cRotChange, bottomRect));
 			}
 			fire.Update();
 		}

@@ -78,11 +78,11 @@ namespace Faller_4.Scenarios
             Vector2 planetPos = level.GetPlanetPos();
             // Fire and smoke are scattered across the level width, over the planet's height below
             // its collision point.
-            float starsSizeY = planet.Height - collisionPoint;
+            float dif = planet.Height - collisionPoint;
             planetPos.Y += collisionPoint;
 
-            for (int i = Stuff.RandomInt(10) + 20; i != 0; i--) level.AddParticle(new FireStill(new Vector2(Stuff.Random(Level.Width), planetPos.Y + Stuff.Random(starsSizeY)), Stuff.Random(0.075f) + 0.225f, Stuff.Random(0.25f) - 0.125f));
-            for (int i = Stuff.RandomInt(7) + 10; i != 0; i--) level.AddParticle(new SmokeParticle(new Vector2(Stuff.Random(Level.Width), planetPos.Y + Stuff.Random(starsSizeY)), Stuff.Random(0.075f) + 0.225f, Stuff.Random(0.25f) - 0.125f));
+            for (int i = Stuff.RandomInt(10) + 20; i != 0; i--) level.AddParticle(new FireStill(new Vector2(Stuff.Random(Level.Width), planetPos.Y + Stuff.Random(dif)), Stuff.Random(0.075f) + 0.225f, Stuff.Random(0.25f) - 0.125f));
+            for (int i = Stuff.RandomInt(7) + 10; i != 0; i--) level.AddParticle(new SmokeParticle(new Vector2(Stuff.Random(Level.Width), planetPos.Y + Stuff.Random(dif)), Stuff.Random(0.075f) + 0.225f, Stuff.Random(0.25f) - 0.125f));
             // Explosions are spread from the top of the camera down to the player's explosion Y.
             for (int i = Stuff.RandomInt(5) + 5; i != 0; i--) level.AddParticle(new ExplosionThree(new Vector2(Stuff.Random(Level.Width), level.GetCamY() + Stuff.Random(player.GetExplosionPos().Y)), Stuff.Random(0.7f) - 0.35f, Stuff.Random(0.5f) + 0.6f));
 

@@ -182,10 +182,10 @@ namespace Faller_4.Scenarios
                      level.GetCamY()+100+ Stuff.Random(Game1.HalfHeigth));
                 // Points the figure toward a spot centred horizontally, two screen heights below
                 // the camera top. The subtraction offsets the angle by Stuff.MathPI2.
-                float IARotation = (float) Math.Atan2(level.GetCamY() + Game1.ScreenHeight + Game1.ScreenHeight - personPos.Y, Level.HalfWidth - personPos.X)- Stuff.MathPI2;
+                float personRotation = (float) Math.Atan2(level.GetCamY() + Game1.ScreenHeight + Game1.ScreenHeight - personPos.Y, Level.HalfWidth - personPos.X)- Stuff.MathPI2;
 
 
-                level.AddFrontParticle(new Particles.DancingMarcianito(personPos, IARotation, Stuff.Random(0.15f) + 0.55f));
+                level.AddFrontParticle(new Particles.DancingMarcianito(personPos, personRotation, Stuff.Random(0.15f) + 0.55f));
             }
         }
         public override void OnCollideLose()

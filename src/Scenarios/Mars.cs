@@ -17,7 +17,7 @@ namespace Faller_4.Scenarios
     /// </summary>
     class Mars :Scenario
     {
-        private static Texture2D earthTexture, earthDestroyedTexture, wallLeft, wallRight;
+        private static Texture2D marsTexture, marsDestroyedTexture, wallLeft, wallRight;
         private static Song catalystSong;
         BackgroundArray backgroundStars, backgroundThings;
 
@@ -26,8 +26,8 @@ namespace Faller_4.Scenarios
             wallLeft = Content.Load<Texture2D>("Level/mars_wall");
             wallRight= Content.Load<Texture2D>("Level/mars_wall_right");
             catalystSong = Content.Load<Song>("Sounds/Music/the_catalyst");
-            earthTexture = Content.Load<Texture2D>("Level/Mars");
-            earthDestroyedTexture = Content.Load<Texture2D>("Level/Mars_destroyed");
+            marsTexture = Content.Load<Texture2D>("Level/Mars");
+            marsDestroyedTexture = Content.Load<Texture2D>("Level/Mars_destroyed");
         }
         public Mars()
         {
@@ -35,7 +35,7 @@ namespace Faller_4.Scenarios
             tapHeight = 100;
             wall = wallLeft;
             wallRigth = wallRight;
-            planet = earthTexture;
+            planet = marsTexture;
 
             aura = DefaultAura;
             player = new MarsShip();
@@ -65,7 +65,7 @@ namespace Faller_4.Scenarios
 
             lightColor = new Color(32, 255, 64);
             darkColor = new Color(16, 128, 32);
-            planetDestroyed = earthDestroyedTexture;
+            planetDestroyed = marsDestroyedTexture;
         }
         float oldCamY;
         public override void OnOpen()
@@ -115,7 +115,7 @@ namespace Faller_4.Scenarios
         public override void OnCollideWin()
         {
             Vector2 planetPos = level.GetPlanetPos();
-            float dif = earthTexture.Height - collisionPoint;
+            float dif = marsTexture.Height - collisionPoint;
             planetPos.Y += collisionPoint;
 
             for (int i = Stuff.RandomInt(10) + 20; i != 0; i--)
@@ -155,10 +155,10 @@ namespace Faller_4.Scenarios
                 Vector2 personPos = new Vector2(Level.HalfWidth +
                      Stuff.Random(Game1.HalfWidth) - Game1.HalfWidth * 0.5f,
                      player.GetExplosionPos().Y + Stuff.Random(100));
-                float IARotation = (float)Math.Atan2(level.GetCamY() + Game1.ScreenHeight+ Game1.ScreenHeight - personPos.Y, Level.HalfWidth - personPos.X) - Stuff.MathPI2;
+                float personRotation = (float)Math.Atan2(level.GetCamY() + Game1.ScreenHeight+ Game1.ScreenHeight - personPos.Y, Level.HalfWidth - personPos.X) - Stuff.MathPI2;
 
 
-                level.AddFrontParticle(new Particles.DancingMarcianito(personPos, IARotation, Stuff.Random(0.1f) + 0.3f));
+                level.AddFrontParticle(new Particles.DancingMarcianito(personPos, personRotation, Stuff.Random(0.1f) + 0.3f));
             }
         }
         public override void DrawBackground(SpriteBatch batch)

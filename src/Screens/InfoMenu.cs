@@ -375,7 +375,7 @@ namespace Faller_4.Screens
         private const float arrowBlink = 300f;
 
         private Color darkColor;
-        private Color theColorTheArrowTakesWhenNormal;
+        private Color normalArrowColor;
 
         private float nextArrowChange;
 
@@ -393,8 +393,8 @@ namespace Faller_4.Screens
         {
             menuColor = new Color(128, 160, 176);
             darkColor = new Color(64, 80, 88);
-            theColorTheArrowTakesWhenNormal = new Color(96, 128, 144);
-            arrowColor = theColorTheArrowTakesWhenNormal;
+            normalArrowColor = new Color(96, 128, 144);
+            arrowColor = normalArrowColor;
 
             textColor = Microsoft.Xna.Framework.Color.Black;
 
@@ -451,8 +451,8 @@ namespace Faller_4.Screens
                 nextArrowChange += arrowBlink;
                 // The red channel decides the state, which relies on the normal colour and
                 // menuColor having different red values.
-                if (arrowColor.R == theColorTheArrowTakesWhenNormal.R) arrowColor = menuColor;
-                else arrowColor = theColorTheArrowTakesWhenNormal;
+                if (arrowColor.R == normalArrowColor.R) arrowColor = menuColor;
+                else arrowColor = normalArrowColor;
             }
         }
 
@@ -462,7 +462,7 @@ namespace Faller_4.Screens
             if(base.UpdateClosed())
             {
                 changeColor = false;
-                arrowColor = theColorTheArrowTakesWhenNormal;
+                arrowColor = normalArrowColor;
                 return true;
             }
             return false;

@@ -27,7 +27,7 @@ namespace Faller_4.Screens
 
         private static float piOver8 = MathHelper.Pi * 0.125f;
 
-        private static float backAccMult = 22.5f, yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat = 0.01f;
+        private static float backAccMult = 22.5f, accSmoothStep = 0.01f;
 
         private static Song music;
 
@@ -193,12 +193,12 @@ namespace Faller_4.Screens
             {
                 if (accX > accXn)
                 {
-                    accX -= yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accX -= accSmoothStep;
                     if (accX < accXn) accX = accXn;
                 }
                 else
                 {
-                    accX += yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accX += accSmoothStep;
                     if (accX > accXn) accX = accXn;
                 }
             }
@@ -207,12 +207,12 @@ namespace Faller_4.Screens
             {
                 if (accY > accYn)
                 {
-                    accY -= yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accY -= accSmoothStep;
                     if (accY < accYn) accY = accYn;
                 }
                 else
                 {
-                    accY += yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accY += accSmoothStep;
                     if (accY > accYn) accY = accYn;
                 }
             }

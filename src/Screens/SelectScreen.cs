@@ -110,7 +110,7 @@ namespace Faller_4.Screens
         /// <summary>
         /// Per-frame step by which the smoothed tilt values follow the live accelerometer readings.
         /// </summary>
-        static float yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat = 0.01f;
+        static float accSmoothStep = 0.01f;
         public SelectScreen()
         {
             camY = 0f;
@@ -199,13 +199,13 @@ namespace Faller_4.Screens
             {
                 if (accX > currAccX)
                 {
-                    accX -= yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accX -= accSmoothStep;
                     if (accX < currAccX)
                         accX = currAccX;
                 }
                 else
                 {
-                    accX += yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accX += accSmoothStep;
                     if (accX > currAccX)
                         accX = currAccX;
                 }
@@ -215,13 +215,13 @@ namespace Faller_4.Screens
             {
                 if (accY > currAccY)
                 {
-                    accY -= yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accY -= accSmoothStep;
                     if (accY < currAccY)
                         accY = currAccY;
                 }
                 else
                 {
-                    accY += yetAnotherVarIdkHowToNameSpeedThingyOrSomethingLikeThat;
+                    accY += accSmoothStep;
                     if (accY > currAccY)
                         accY = currAccY;
                 }
