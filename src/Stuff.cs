@@ -116,7 +116,7 @@ namespace Faller_4
 
         public static float RandomRot()
         {
-            return (float)r.NextDouble() * 6.2831855f;
+            return (float)r.NextDouble() * MathHelper.TwoPi;
         }
         public static float Random()
         {

@@ -35,7 +35,7 @@ namespace Faller_4.Particles
             kid = Content.Load<Texture2D>("Generic/mexican_kid");
             textBubble = Content.Load<Texture2D>("Generic/diosmiothatwasclose");
 
-            textOrigin = new Vector2(0f, (float)textBubble.Height);
+            textOrigin = new Vector2(0f, textBubble.Height);
             // Sets the kid sprite's width to 150 units, and scales the bubble offset to match.
             scale = 150f / kid.Width;
 

@@ -27,7 +27,7 @@ namespace Faller_4.Particles
             }
 
             // Anchored near the bottom centre, so the blast rises from the given point.
-            origin = new Vector2((float)(textures[0].Width / 2), (float)(textures[0].Height - 3));
+            origin = new Vector2(textures[0].Width / 2, textures[0].Height - 3);
             sfx = Content.Load<SoundEffect>("Sounds/SFX/explosion1");
         }
 

@@ -31,7 +31,7 @@ namespace Faller_4.Particles
             scale = Stuff.Random(0.5f) + 1f;
             rotation = 0f;
             // Green 30–127 with no blue gives shades from red to orange.
-            overColor = new Color(255, (int)(byte)(Stuff.RandomInt(98) + 30), 0);
+            overColor = new Color(255, Stuff.RandomInt(98) + 30, 0);
 
             level = belongTo;
         }

@@ -44,7 +44,7 @@ namespace Faller_4.Particles
             illuOrigin = new Vector2(illuminati.Width * 0.5f, illuminati.Height * 0.5f);
 
             rotation = Stuff.RandomRot();
-            rotChange = rotChange = Stuff.Random(0.025f) - 0.007f;
+            rotChange = Stuff.Random(0.025f) - 0.007f;
 
             scale = Stuff.Random(0.075f + 0.075f) + 0.3f;
 

@@ -33,17 +33,17 @@ namespace Faller_4.Players {
 			exclamation = Content.Load<Texture2D>("Generic/exclamation");
 			origin = new Vector2(texture.Width / 2f, texture.Height / 2f);
 			halfSize = new Vector2(25f, 25f);
-			drawScale = 50.0f / (float) texture.Width;
+			drawScale = 50.0f / texture.Width;
 			
 			x = Level.HalfWidth;
 			// xtraY becomes the player's fixed distance below the camera top, 35 here.
 			xtraY += halfSize.Y;
-			camX = (((float) Level.HalfWidth) - halfSize.X);
+			camX = Level.HalfWidth - halfSize.X;
 			maxX = Level.Width - halfSize.X;
 
 			Texture2D marciTex = DancingMarcianito.getMarci()[0];
-			marciHalf = new Vector2(((float)marciTex.Width) * 0.5f, ((float)marciTex.Height) * 0.5f);
-			marciPos = new Vector2((float)(Level.HalfWidth - 0), (float)(Game1.HalfWidth - 10));
+			marciHalf = new Vector2(marciTex.Width * 0.5f, marciTex.Height * 0.5f);
+			marciPos = new Vector2(Level.HalfWidth, Game1.HalfWidth - 10);
 			exclPos = new Vector2(marciPos.X + 44f - exclamation.Width * 0.5f, marciPos.Y - 40f - exclamation.Height * 0.5f);
 			
 			marciRect1 = new Rectangle(0, 0, marciTex.Width, marciTex.Height / 2);
@@ -58,7 +58,7 @@ namespace Faller_4.Players {
 			bounds = new Circle(position, halfSize.X);
 			rotation = Stuff.RandomRot();
 			fire = new PlayerFire(this);
-			marci = new RotatingMarcianito(marciPos, Stuff.RandomRot(), (Stuff.Random(0.1f)) + 0.45f, Stuff.Random(0.02f) - 0.01f);
+			marci = new RotatingMarcianito(marciPos, Stuff.RandomRot(), Stuff.Random(0.1f) + 0.45f, Stuff.Random(0.02f) - 0.01f);
 		}
 
 		public override void SetLevel(Level level, LevelScreen screen) {
@@ -68,7 +68,7 @@ namespace Faller_4.Players {
 
 		public override void StartAnimation() {
 			isAnimating = true;
-			marci.AddRotChange((Stuff.Random(0.3f)) - 0.15f);
+			marci.AddRotChange(Stuff.Random(0.3f) - 0.15f);
 		}
 
 		public override void Update() {
@@ -172,7 +172,7 @@ namespace Faller_4.Players {
 			if (redity > 50) {
 				// Shake grows with redity above 50; for example, redity 200 gives an offset of
 				// 150/(120..170), about 0.9 to 1.25, in a random direction on each axis.
-				float change = (float)(redity - 50) / (Stuff.Random(50f) + 120f);
+				float change = (redity - 50) / (Stuff.Random(50f) + 120f);
 				realPos.X += change * (Stuff.RandomInt(2) * 2 - 1);
 				realPos.Y += change * (Stuff.RandomInt(2) * 2 - 1);
 			}

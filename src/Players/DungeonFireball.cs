@@ -29,11 +29,11 @@ namespace Faller_4.Players {
 
 		public static void Load1(ContentManager Content) {
 			texture = Content.Load<Texture2D>("Players/DungeonFireball");
-			initialScale = 50.0f / (float) texture.Width;
+			initialScale = 50.0f / texture.Width;
 			// The texture holds three animation frames stacked vertically, so each frame is one
 			// third of its height.
 			textureHeight = texture.Height / 3;
-			origin = new Vector2(((float)texture.Width) * 0.5f, ((float)textureHeight) * 0.5f);
+			origin = new Vector2(texture.Width * 0.5f, textureHeight * 0.5f);
 
 			initialSize = new Vector2(texture.Width * initialScale, textureHeight * initialScale);
 			initialHalfSize = initialSize * 0.5f;
@@ -49,7 +49,7 @@ namespace Faller_4.Players {
 			overColor = Color.White;
 			dirX = 0;
 			source = new Rectangle(0, 0, texture.Width, textureHeight);
-			position = new Vector2((float)Level.HalfWidth, xtraY);
+			position = new Vector2(Level.HalfWidth, xtraY);
 			bounds = new Circle(position, initialHalfSize.X);
 			nextFrame = Game1.Time + timePerFrame;
 			nextParticle = Game1.Time + particleDelay;
@@ -141,7 +141,7 @@ namespace Faller_4.Players {
 		public override void Draw(SpriteBatch batch) {
 			Vector2 realPos = position;
 			if (redity > 50) {
-				float change = (float) (redity - 50) / (Stuff.Random(50f) + 120f);
+				float change = (redity - 50) / (Stuff.Random(50f) + 120f);
 				realPos.X += change * (Stuff.RandomInt(2) * 2 - 1);
 				realPos.Y += change * (Stuff.RandomInt(2) * 2 - 1);
 			}

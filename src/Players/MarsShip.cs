@@ -29,9 +29,9 @@ namespace Faller_4.Players {
 			texture = Content.Load<Texture2D>("Players/mars_player");
 			halfSize = new Vector2(texture.Width * 0.5f, texture.Height * 0.5f);
 			
-			x = (float) Level.HalfWidth;
+			x = Level.HalfWidth;
 			xtraY += halfSize.Y;
-			camX = (((float) Level.HalfWidth) - halfSize.X);
+			camX = Level.HalfWidth - halfSize.X;
 			maxX = Level.Width - halfSize.X;
 		}
 
@@ -146,7 +146,7 @@ namespace Faller_4.Players {
 		public override void Draw(SpriteBatch batch) {
 			Vector2 realPos = position;
 			if (redity > 50) {
-				Single change = (Single)(redity - 50) / (Stuff.Random(50f) + 120f);
+				float change = (redity - 50) / (Stuff.Random(50f) + 120f);
 				realPos.X += change * (Stuff.RandomInt(2) * 2 - 1);
 				realPos.Y += change * (Stuff.RandomInt(2) * 2 - 1);
 			}

@@ -111,9 +111,9 @@ namespace Faller_4.Players {
 			} else if (energy < 0) {
 				energy = 0;
 			}
-			screen.SetPowerBar((float) energy / (float) MaxEnergy);
+			screen.SetPowerBar((float) energy / MaxEnergy);
 		}
 
-		public float EnergyAmount => (float) energy / (float) MaxEnergy;
+		public float EnergyAmount => (float) energy / MaxEnergy;
 	}
 }

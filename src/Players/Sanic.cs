@@ -41,8 +41,8 @@ namespace Faller_4.Players
 
             goFaster = Content.Load<Texture2D>("Generic/GottaGoFaster");
 
-            origin = new Vector2((float)sanicTexture.Width * 0.5f, (float)sanicTexture.Height * 0.5f);
-            halfGoFaster = new Vector2((float)goFaster.Width * 0.5f, (float)goFaster.Height * 0.5f);
+            origin = new Vector2(sanicTexture.Width * 0.5f, sanicTexture.Height * 0.5f);
+            halfGoFaster = new Vector2(goFaster.Width * 0.5f, goFaster.Height * 0.5f);
 
             halfSize = origin * initialScale;
             minX = halfSize.X;

@@ -44,7 +44,7 @@ namespace Faller_4.Players
             texture = Content.Load<Texture2D>("Players/Trump");
             initialScale = 50f / texture.Width;
 
-            origin = new Vector2((float)texture.Width * 0.5f, (float)texture.Height * 0.5f);
+            origin = new Vector2(texture.Width * 0.5f, texture.Height * 0.5f);
 
             halfSize = origin * initialScale;
 
@@ -123,13 +123,13 @@ namespace Faller_4.Players
 
                 // Lowering green and blue together tints the sprite red as redity grows.
                 overColor.G = (byte)(255 - redity);
-                overColor.B = (byte)overColor.G;
+                overColor.B = overColor.G;
             } else if (redity != 0)
             {
                 // Away from the walls, the red fades by 1 per frame, half the rate it builds up.
                 redity--;
                 overColor.G = (byte)(255 - redity);
-                overColor.B = (byte)overColor.G;
+                overColor.B = overColor.G;
             }
 
             bounds.X = position.X;
@@ -156,7 +156,7 @@ namespace Faller_4.Players
 
                 for (int i = 0; i < 6; i++) {
                     level.AddParticle(new ExplosionThree(
-                    new Vector2(Stuff.Random((float)Level.Width), position.Y + Stuff.Random(200f) + 80), Stuff.Random(0.6f) - 0.3f,
+                    new Vector2(Stuff.Random(Level.Width), position.Y + Stuff.Random(200f) + 80), Stuff.Random(0.6f) - 0.3f,
                     Stuff.Random(1.33f) + 0.7f));
                 }
             }

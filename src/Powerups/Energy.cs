@@ -39,17 +39,17 @@ namespace Faller_4.Powerups {
 
 		public static void Load(ContentManager Content) {
 			energyTexture = Content.Load<Texture2D>("Generic/Energy");
-			scale = (50.0f / (float) energyTexture.Width);
-			origin = new Vector2(((float)energyTexture.Width) * 0.5f, ((float)energyTexture.Height) * 0.5f);
+			scale = 50.0f / energyTexture.Width;
+			origin = new Vector2(energyTexture.Width * 0.5f, energyTexture.Height * 0.5f);
 
 			aura = Content.Load<Texture2D>("Generic/EnergyAura");
-			auraOrigin = new Vector2(((float)aura.Width) * 0.5f, ((float)aura.Height) * 0.5f);
-			auraScale = (70.0f / (float) aura.Width);
+			auraOrigin = new Vector2(aura.Width * 0.5f, aura.Height * 0.5f);
+			auraScale = 70.0f / aura.Width;
 
 			// Collision radius is half the drawn width, so the circle matches the 50-unit sprite
 			// whatever the texture size.
-			radius = ((float) energyTexture.Width) * 0.5f * scale;
-			size = new Vector2(((float)energyTexture.Width) * scale, ((float)energyTexture.Height) * scale);
+			radius = energyTexture.Width * 0.5f * scale;
+			size = new Vector2(energyTexture.Width * scale, energyTexture.Height * scale);
 			halfSize = size * 0.5f;
 
 			pickupSound = Content.Load<SoundEffect>("Sounds/SFX/coin");
@@ -70,7 +70,7 @@ namespace Faller_4.Powerups {
 			position = new Vector2(x, y);
 			bounds = new Circle(position, radius);
 			rotation = 0;
-			rotDir = Stuff.Random((float) 0.01f) - 0.005f;
+			rotDir = Stuff.Random(0.01f) - 0.005f;
 			rotChange = 0.0035f;
 			rotGoingUp = rotChange > 0;
 			auraColor = auraStartColor;

@@ -107,7 +107,7 @@ namespace Faller_4.Scenarios
             backgroundStars.TranslateY(dif);
             backgroundThings.TranslateY(dif);
             backgroundStars.UpdateParticles();
-            backgroundThings.UpdateParticles();;
+            backgroundThings.UpdateParticles();
 
             oldCamY = camY;
         }

@@ -113,7 +113,7 @@ namespace Faller_4.Screens
             font = Game1.game.PressStartFont;
             // The back-to-select arrow sits centred 10 pixels under the paused banner, and the
             // settings button and unpause button stack below it.
-            pauseMenuRect = new Rectangle(Game1.HalfWidth - (int)(menuArrow.Width / 2), (int)pausedTextureBotton + 10, menuArrow.Width, menuArrow.Height);
+            pauseMenuRect = new Rectangle(Game1.HalfWidth - menuArrow.Width / 2, (int)pausedTextureBotton + 10, menuArrow.Width, menuArrow.Height);
             settingsButton = new SettingsButton(new Vector2(Game1.HalfWidth, pauseMenuRect.Bottom + 17));
 
             unpausePos = new Vector2(Game1.HalfWidth - unpause.Width * 0.5f, settingsButton.Bottom + 3);

@@ -15,7 +15,7 @@ namespace Faller_4.Screens
         private SpriteFont font;
         private string text;
         private Vector2 position;
-        new private Vector2 zero;
+        private Vector2 zero;
 
         private Color black;
 
