@@ -268,7 +268,7 @@ namespace Faller_4
 
             if (up)
             {
-                //Si super√≥ el limite
+                //Si superó el limite
                 if (values[current] > 255)
                 {
                     values[current] = 255;
@@ -449,7 +449,7 @@ namespace Faller_4
         {
             if (goingUp)
             {
-                //Si super√≥ el limite
+                //Si superó el limite
                 lightness += change * Game1.deltaTime;
                 if (lightness > max)
                 {

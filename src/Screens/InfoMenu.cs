@@ -28,7 +28,7 @@ namespace Faller_4.Screens
         protected static Texture2D compButton;
 
         protected static Vector2 zero = Vector2.Zero;
-        protected static Microsoft.Xna.Framework.Color white = Microsoft.Xna.Framework.Color.White;
+        protected static Color white = Color.White;
 
         protected static Vector2 arrowTextOrigin;
         protected static float textOnelineSizeY;
@@ -38,7 +38,7 @@ namespace Faller_4.Screens
         protected static float animationSpeed = 0.08f;
         protected static float textScale = 0.50f;
 
-        protected static Microsoft.Xna.Framework.Graphics.SpriteFont font;
+        protected static SpriteFont font;
 
         private Rectangle CheckForOpen;
         private Rectangle menuBorderSource;
@@ -295,7 +295,7 @@ namespace Faller_4.Screens
             arrowText = "Stats";
             menuColor = new Color(255, 224, 160);
             arrowColor = new Color(170, 149, 106);
-            textColor = Microsoft.Xna.Framework.Color.Black;
+            textColor = Color.Black;
             int posX = (int)menuUpPos.X + 8;
             int menuWidthHalf = Width / 2;
             closeRect = new Rectangle(posX - close.Width / 2 + menuWidthHalf, (int)menuUpPos.Y + Height - close.Height - 10, close.Width, close.Height);
@@ -396,7 +396,7 @@ namespace Faller_4.Screens
             normalArrowColor = new Color(96, 128, 144);
             arrowColor = normalArrowColor;
 
-            textColor = Microsoft.Xna.Framework.Color.Black;
+            textColor = Color.Black;
 
             int posX = (int)menuUpPos.X + 8;
             int menuWidthHalf = Width / 2;

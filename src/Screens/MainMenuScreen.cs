@@ -310,7 +310,7 @@ namespace Faller_4.Screens
 
         public override void Draw(SpriteBatch batch)
         {
-            batch.Begin(SpriteSortMode.Immediate, Microsoft.Xna.Framework.Graphics.BlendState.NonPremultiplied, SamplerState.PointClamp, transformMatrix: transformScale);
+            batch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, SamplerState.PointClamp, transformMatrix: transformScale);
             background.DrawParticles(batch);
             // The back plate tilts opposite to the oldest trail copy, offset by Pi/8, damped to a
             // tenth.
