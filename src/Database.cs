@@ -28,7 +28,7 @@ namespace Faller_4{
 		public static void SaveData(string name, string data){
 			// Each save is written before SaveData returns, so saves to one name keep their order
 			// and a GetData right after sees the new contents.
-			new DataSaver(folder + name, data).PerformSave();
+			File.WriteAllText(folder + name, data);
 		}
 		public static string GetData(string name){
 			string file = folder + name;
@@ -68,14 +68,5 @@ namespace Faller_4{
 			string[] dir = Directory.GetDirectories(folder);
 			for(int i = 0; i < dir.Length; i++) DeleteDirectory(dir[i]);
 		}
-	}
-	internal class DataSaver{
-		private string file, data;
-
-		public DataSaver(string file, string data){
-			this.file = file;
-			this.data = data;
-		}
-		public void PerformSave() { File.WriteAllText(file, data); }
 	}
 }
